@@ -14,12 +14,23 @@ namespace WPT_WebServiceClient.Tests
 {
     /// <summary>
     /// Upload runs through ExecuteService against the database stand-in (stubs/db.sh) and the upload
-    /// server stand-in, hosted here on the endpoint that the config names. Each test empties the tables.
+    /// server stand-in, hosted here on the endpoint that the config names. The tables are emptied before
+    /// and after each test.
     /// </summary>
     [Collection("Database")]
-    public class UploaderWSClientTests
+    public class UploaderWSClientTests : IDisposable
     {
         public UploaderWSClientTests()
+        {
+            EmptyTables();
+        }
+
+        public void Dispose()
+        {
+            EmptyTables();
+        }
+
+        private static void EmptyTables()
         {
             foreach (string table in new[] { "WPT_SiteSettings", "WPT_Nodes", "WPT_FwdChannelData", "WPT_BwdChannelData",
                 "WPT_NodeCurrentSetPoint", "WPT_NodeMonitor", "WPT_FwdChannelRawData", "WPT_Repeaters", "WPT_FCDNetworkStatus" })
