@@ -14,4 +14,4 @@ if ! mariadb-admin ping --silent >/dev/null 2>&1; then
 fi
 mariadb -e "SET GLOBAL sql_mode = 'MSSQL'; CREATE DATABASE IF NOT EXISTS wpt;
     CREATE USER IF NOT EXISTS 'wpt'@'%' IDENTIFIED BY 'wpt'; GRANT ALL ON wpt.* TO 'wpt'@'%';"
-mariadb --init-command="SET sql_mode = 'MSSQL'" wpt < sql/schema.sql
+mariadb wpt < sql/schema.sql
