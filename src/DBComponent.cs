@@ -108,10 +108,8 @@ namespace WPT_WebServiceClient
 
             System.Data.Common.DbCommand dbcommand = database.GetStoredProcCommand("usp_UpdateBwdChannelAckStatus");
 
-            // The int arguments are bound with an Int16 type, so the parameter conversion fails
-            // for values outside -32768..32767.
-            database.AddInParameter(dbcommand, "@BwdChannelDataID", DbType.Int16, BwdChannelDataID);
-            database.AddInParameter(dbcommand, "@RawDataID", DbType.Int16, RawDataID);
+            database.AddInParameter(dbcommand, "@BwdChannelDataID", DbType.Int32, BwdChannelDataID);
+            database.AddInParameter(dbcommand, "@RawDataID", DbType.Int32, RawDataID);
 
             return executeNonQuery(database, dbcommand);
         }
@@ -137,7 +135,7 @@ namespace WPT_WebServiceClient
             
             // Each field is bound to the procedure parameter of matching meaning. Note that NodeID
             // feeds @OrginatorId.
-            database.AddInParameter(dbcommand, "@RawDataID", DbType.Int16, objFwdChannelData.RawDataID);
+            database.AddInParameter(dbcommand, "@RawDataID", DbType.Int32, objFwdChannelData.RawDataID);
             database.AddInParameter(dbcommand, "@NetworkId", DbType.Int16, objFwdChannelData.NetworkID);
             database.AddInParameter(dbcommand, "@HopCount", DbType.Int16, objFwdChannelData.HopCount);
             database.AddInParameter(dbcommand, "@MessageType", DbType.Int16, objFwdChannelData.MsgType);

@@ -157,9 +157,10 @@ namespace WPT_WebServiceClient
             }
             finally
             {
-                // Closes the client whether or not an upload succeeded; this finally is attached
-                // only to the 3rd attempt's try block.
-                objWSClient.Close();   
+                // Releases the client whether or not an upload succeeded (Abort when it has faulted,
+                // as Close throws then); this finally is attached only to the 3rd attempt's try block.
+                if (objWSClient.State == System.ServiceModel.CommunicationState.Faulted) objWSClient.Abort();
+                else objWSClient.Close();   
             }
         }
 
