@@ -106,11 +106,11 @@ namespace WPT_WebServiceClient
                 Uploaded = true;
                 
             }
-            catch(Exception IstAttemptEX)
+            catch(Exception FirstAttemptEX)
             {
-                objCommon.DebugLog("Exeption Occured in Ist Attempt. " + IstAttemptEX.Message);
-                objCommon.FatalLog("Exeption Occured in Ist Attempt.", IstAttemptEX);
-                if (IstAttemptEX.Source == "mscorlib") IstAttemptEX = null;
+                objCommon.DebugLog("Exeption Occured in Ist Attempt. " + FirstAttemptEX.Message);
+                objCommon.FatalLog("Exeption Occured in Ist Attempt.", FirstAttemptEX);
+                if (FirstAttemptEX.Source == "mscorlib") FirstAttemptEX = null;
                 
             }
 
