@@ -22,11 +22,9 @@ namespace WPT_WebServiceClient
         /// </summary>
         public int HextoDecimal(string HexNumber)
         {
-            int num = 0;
             // Accepts hex digits only, with no "0x" prefix. For example, "1A" gives 26. Invalid
             // text throws FormatException, and a value above 7FFFFFFF throws OverflowException.
-            num = int.Parse(HexNumber, System.Globalization.NumberStyles.HexNumber);
-            return num;
+            return int.Parse(HexNumber, System.Globalization.NumberStyles.HexNumber);
         }
 
  

@@ -16,9 +16,7 @@ namespace WPT_WebServiceClient
         {
             Database database = DatabaseFactory.CreateDatabase();
             System.Data.Common.DbCommand dbcommand = database.GetStoredProcCommand("[usp_GetDataForServerUpload]");
-            DataSet ds = null;
-
-            ds = database.ExecuteDataSet(dbcommand);
+            DataSet ds = database.ExecuteDataSet(dbcommand);
 
             // Names are assigned by position, so this order must match the order of result sets
             // returned by usp_GetDataForServerUpload. If fewer than ten sets come back, indexing
@@ -56,7 +54,7 @@ namespace WPT_WebServiceClient
         {
             Database database = DatabaseFactory.CreateDatabase();
             // Removes all site settings rows, so IsSiteExist returns 0 afterwards.
-            string SQLSTR = string.Format("DELETE FROM WPT_SiteSettings");
+            string SQLSTR = "DELETE FROM WPT_SiteSettings";
             System.Data.Common.DbCommand dbcommand = database.GetSqlStringCommand(SQLSTR);
             return executeNonQuery(database, dbcommand);
         }
@@ -80,7 +78,7 @@ namespace WPT_WebServiceClient
         {
             Database database = DatabaseFactory.CreateDatabase();
 
-            string SQLSTR = string.Format("SELECT ID FROM WPT_SiteSettings");
+            string SQLSTR = "SELECT ID FROM WPT_SiteSettings";
 
             System.Data.Common.DbCommand dbcommand = database.GetSqlStringCommand(SQLSTR);
 
@@ -119,11 +117,7 @@ namespace WPT_WebServiceClient
             Database database = DatabaseFactory.CreateDatabase();
             System.Data.Common.DbCommand dbcommand = database.GetStoredProcCommand("usp_GetFwdChannelData");
 
-            DataSet ds = null;
-
-            ds = database.ExecuteDataSet(dbcommand);
-
-            return ds;
+            return database.ExecuteDataSet(dbcommand);
 
         }
 
@@ -200,8 +194,7 @@ namespace WPT_WebServiceClient
             }
             else
             {
-                Exception oEx = new Exception(dbcommand.Parameters["@p_ErrorMsg"].Value.ToString());
-                throw oEx;
+                throw new Exception(dbcommand.Parameters["@p_ErrorMsg"].Value.ToString());
             }
 
         }
@@ -223,8 +216,7 @@ namespace WPT_WebServiceClient
             }
             else
             {
-                Exception oEx = new Exception(dbcommand.Parameters["@p_ErrorMsg"].Value.ToString());
-                throw oEx;
+                throw new Exception(dbcommand.Parameters["@p_ErrorMsg"].Value.ToString());
             }
         }
 

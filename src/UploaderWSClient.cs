@@ -41,7 +41,6 @@ namespace WPT_WebServiceClient
             objCommon.DebugLog("Creating Web Service Instance"); 
             UploadServiceSoapClient objWSClient = new UploadServiceSoapClient("UploadServiceSoap1");
             UploadInputClass objUploadInputClass = new UploadInputClass();
-            UploadOutputClass objUploadOutputClass=new UploadOutputClass();
             System.Data.DataSet ds = new System.Data.DataSet();
 
             objCommon.DebugLog("Created Web Service Instance");
@@ -166,8 +165,7 @@ namespace WPT_WebServiceClient
 
         private void UploadData(UploadServiceSoapClient objWSClient, UploadInputClass objUploadInputClass, System.Data.DataSet ds)
         {
-            UploadOutputClass objUploadOutputClass = new UploadOutputClass();
-            objUploadOutputClass = objWSClient.UploadDataVersion2(objUploadInputClass);
+            UploadOutputClass objUploadOutputClass = objWSClient.UploadDataVersion2(objUploadInputClass);
             // Status 0 is treated as success; any other value is logged with the server's
             // ErrorMessage and rolls back a new site.
             if (objUploadOutputClass.Status == 0)
