@@ -84,18 +84,18 @@ namespace WPT_WebServiceClient
 
             DataSet ds = database.ExecuteDataSet(dbcommand);
 
-            int flag = 0;
+            int siteID = 0;
 
             if (ds.Tables[0].Rows.Count > 0)
             {
                 if (!ds.Tables[0].Rows[0].IsNull("ID"))
                 {
                     // int.Parse throws if the stored value is not an integer string.
-                    flag = int.Parse(ds.Tables[0].Rows[0]["ID"].ToString());
+                    siteID = int.Parse(ds.Tables[0].Rows[0]["ID"].ToString());
                 }
             }
 
-            return flag;
+            return siteID;
 
 
         }
